@@ -79,16 +79,13 @@ namespace PocaoLivre
     {
         private static bool Prefix(Player __instance, Recipe piece, bool discover, int qualityLevel, ref bool __result)
         {
-            bool b;
             if (!Plugin.Ativo()) return true;
             // Discovery checks, upgrades (quality above 1) and other players keep the original
             // check.
             if (discover) return true;
             if (qualityLevel > 1) return true;
-            b = __instance != Player.m_localPlayer;
-            if (b) return true;
-            b = Plugin.BaseConhecida(__instance, piece);
-            if (!b) return true;
+            if (__instance != Player.m_localPlayer) return true;
+            if (!Plugin.BaseConhecida(__instance, piece)) return true;
             // Returning false skips the original method, so the caller sees __result as true.
             __result = true;
             return false;
