@@ -64,10 +64,10 @@ namespace PocaoLivre
             if (receita.m_item == null) return false;
             // A recipe only counts when the produced prefab's name starts with "MeadBase". The
             // length check keeps Substring from throwing on a shorter name such as "Mead".
-            string prefixo = receita.m_item.name;
-            if (prefixo == null) return false;
-            if (prefixo.Length < 8) return false;
-            if (prefixo.Substring(0, 8) != "MeadBase") return false;
+            string nome = receita.m_item.name;
+            if (nome == null) return false;
+            if (nome.Length < 8) return false;
+            if (nome.Substring(0, 8) != "MeadBase") return false;
             if (receita.m_item.m_itemData == null || receita.m_item.m_itemData.m_shared == null) return false;
             return jogador.IsRecipeKnown(receita.m_item.m_itemData.m_shared.m_name);
         }
